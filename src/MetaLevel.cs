@@ -46,7 +46,7 @@ public class MetaLevel : MonoBehaviour
     {
         _level++;
         _xp = 0;
-        if(_level != _lastlevel && _level < _prefablist.Count)
+        if(_level != _lastlevel && _level <= _prefablist.Count)
         {
             // Reaching level n reveals list n-1.
             foreach (GameObject blocks in _prefablist[_level-1].m_List)
