@@ -17,12 +17,10 @@ namespace UnityEngine.InputSystem
 
         public InputAction(string name = null, InputActionType type = default, string binding = null)
         {
-            this.name = name;
             m_Type = type;
             if (binding != null) m_Bindings.Add((null, binding));
         }
 
-        public string name { get; }
         public bool enabled => s_Enabled.Contains(this);
         public event Action<CallbackContext> performed;
 
@@ -35,13 +33,12 @@ namespace UnityEngine.InputSystem
 
         public CompositeSyntax AddCompositeBinding(string composite) => new CompositeSyntax(this);
 
-        /// <summary>A 2D-vector composite: each held part adds its direction.</summary>
+        /// <summary>A 2D-vector composite of Left and Right parts: each held part adds its direction.</summary>
         public TValue ReadValue<TValue>() where TValue : struct
         {
             var value = Vector2.zero;
             foreach (var (part, path) in m_Bindings.Where(b => Keyboard.s_Held.Contains(b.path)))
-                value += part == "Left" ? new Vector2(-1, 0) : part == "Right" ? new Vector2(1, 0)
-                    : part == "Up" ? new Vector2(0, 1) : part == "Down" ? new Vector2(0, -1) : Vector2.zero;
+                value += new Vector2(part == "Left" ? -1 : part == "Right" ? 1 : 0, 0);
             return (TValue)(object)value;
         }
 
@@ -50,7 +47,7 @@ namespace UnityEngine.InputSystem
             if (m_Type != InputActionType.Button || !m_Bindings.Any(b => b.path == path)) return;
             try
             {
-                performed?.Invoke(new CallbackContext { action = this });
+                performed?.Invoke(default);
             }
             catch (Exception e)
             {
@@ -60,7 +57,6 @@ namespace UnityEngine.InputSystem
 
         public struct CallbackContext
         {
-            public InputAction action { get; internal set; }
         }
 
         public struct CompositeSyntax
