@@ -176,18 +176,12 @@ public class GameTests
     }
 
     [Fact]
-    public void DebugLevelUpGivesXpAndLength()
-    {
-        Assert.Equal(("5.00", "0"), (Run("click maingame", "press l", "press l")["rest"], Run("wait 0")["blocks"]));
-        var up = Run("press l");
-        Assert.Equal(("6.00", "2", "33"), (up["rest"], up["blocks"], up["grown"]));
-    }
-
-    [Fact]
-    public void MetaLevelRevealsEveryListUpToTheLast()
+    public void DebugLevelUpAddsLengthAndXpThatRevealsEveryListUpToTheLast()
     {
         Run("click maingame");
-        var levels = Enumerable.Range(0, 9).Select(_ => Run("press l")).Where((s, i) => i % 3 == 2).Select(s => (s["blocks"], s["grown"]));
-        Assert.Equal(new[] { ("2", "33"), ("4", "66"), ("6", "100") }, levels);
+        var levels = Enumerable.Range(0, 9).Select(_ => Run("press l")).ToList();
+        Assert.Equal(("5.00", "0"), (levels[1]["rest"], levels[1]["blocks"]));
+        Assert.Equal("12.00", levels[8]["rest"]);
+        Assert.Equal(new[] { ("2", "33"), ("4", "66"), ("6", "100") }, levels.Where((s, i) => i % 3 == 2).Select(s => (s["blocks"], s["grown"])));
     }
 }
