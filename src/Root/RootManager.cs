@@ -150,6 +150,7 @@ namespace Root
             if (m_ActiveSegmentController.GetLength() >= m_CurrSegmentRestLength)
             {
                 DebugDie();
+                return;
             }
 
             // Vertices are added once per m_SegmentSampleTime seconds, not every frame.

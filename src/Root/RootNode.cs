@@ -100,6 +100,11 @@ namespace Root
                 m_MeshVertices.Add(tVertexAndAngle.vertex);
             }
             
+            // A rebuild replaces the mesh, so the previous one is destroyed rather than left behind.
+            if (m_CompleteNodeMesh != null)
+            {
+                Destroy(m_CompleteNodeMesh);
+            }
             m_CompleteNodeMesh = new Mesh();
 
             Vector3[] meshArray = m_MeshVertices.ToArray();
