@@ -61,8 +61,7 @@ public class GameTests
         Assert.All(pickups, p => Assert.InRange(Math.Abs(p.transform.position.x), 0, -p.transform.position.y / 2 + 0.4f));
         levelSpawn spawn = UnityEngine.Object.FindObjectsOfType<levelSpawn>()[0];
         foreach (Pickup pickup in pickups) UnityEngine.Object.Destroy(pickup.gameObject);
-        typeof(levelSpawn).GetField("m_WaterProbability", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(spawn, 0.9f);
-        typeof(levelSpawn).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(spawn, null);
+        typeof(levelSpawn).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(spawn.Set("m_WaterProbability", 0.9f), null);
         var kinds = UnityEngine.Object.FindObjectsOfType<Pickup>().GroupBy(p => p.gameObject.name).ToDictionary(g => g.Key, g => g.Count());
         Assert.True(kinds["Water(Clone)"] > 3 * kinds.GetValueOrDefault("Mineral(Clone)"));
     }
