@@ -9,7 +9,7 @@ namespace Root
     /// Steers a Rigidbody2D: constant forward speed while moving, manual rotation while choosing a
     /// direction.
     /// </summary>
-    [RequireComponent((typeof(Rigidbody2D)))]
+    [RequireComponent(typeof(Rigidbody2D))]
     public class RootMovement : MonoBehaviour
     {
         [Header("References")]

@@ -6,7 +6,7 @@ namespace Root
     /// <summary>
     /// One branch of the root: a line renderer plus a collider piece per sampled vertex.
     /// </summary>
-    [RequireComponent((typeof(LineRenderer)))]
+    [RequireComponent(typeof(LineRenderer))]
     public class RootSegmentController : MonoBehaviour
     {
         [SerializeField] private float m_ZOffset = -0.1f;
