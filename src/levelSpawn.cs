@@ -60,9 +60,9 @@ public class levelSpawn : MonoBehaviour
                     Vector2 jitterPos = new Vector2(Random.Range(-0.25f, 0.25f), Random.Range(-0.25f, 0.25f));
                     Vector2 position = currentPoint + jitterPos;
                     if (type < m_WaterProbability)
-                        Instantiate(_water, new Vector3(position.x, position.y, 0), Quaternion.identity, this.gameObject.transform);
+                        Instantiate(_water, new Vector3(position.x, position.y, 0), Quaternion.identity, transform);
                     else
-                        Instantiate(_meneral, new Vector3(position.x, position.y, 0), Quaternion.identity, this.gameObject.transform);
+                        Instantiate(_meneral, new Vector3(position.x, position.y, 0), Quaternion.identity, transform);
                 }
             }
         }

@@ -359,7 +359,7 @@ namespace Root
         
         private void CreateNewRootSegment()
         {
-            RootSegmentController segmentController = Instantiate(m_RootSegmentPrefab, m_SegmentParent.transform.position, Quaternion.identity, m_SegmentParent);
+            RootSegmentController segmentController = Instantiate(m_RootSegmentPrefab, m_SegmentParent.position, Quaternion.identity, m_SegmentParent);
             m_AllSegments.Add(segmentController);
             m_ActiveSegmentController = segmentController;
             m_SegmentRecentlyCreated = true;

@@ -173,10 +173,10 @@ namespace Root
                 // Perpendicular rotates counterclockwise. With center (0,0), direction (1,0) and
                 // width 0.2, vertexA is (0,0.1) and vertexB is (0,-0.1).
                 tSegmentAnchor.vertexA = tSegmentAnchor.centerPosition +
-                                         (Vector2) (Vector2.Perpendicular(tSegmentAnchor.direction) *
+                                         (Vector2.Perpendicular(tSegmentAnchor.direction) *
                                                     (tSegmentAnchor.width / 2f));
                 tSegmentAnchor.vertexB = tSegmentAnchor.centerPosition +
-                                         (Vector2) (-Vector2.Perpendicular(tSegmentAnchor.direction) *
+                                         (-Vector2.Perpendicular(tSegmentAnchor.direction) *
                                                     (tSegmentAnchor.width / 2f));
                 m_SegmentAnchors.Add(tSegmentAnchor);
             }
@@ -205,7 +205,7 @@ namespace Root
                 {
                     for (int i = 0; i < m_MeshVertices.Count; i++)
                     {
-                        Gizmos.color = Color.Lerp(Color.white, Color.black, ((float) i / (float)m_MeshVertices.Count));
+                        Gizmos.color = Color.Lerp(Color.white, Color.black, ((float) i / m_MeshVertices.Count));
                         // Mesh vertices are stored relative to the node, so the position is added
                         // back. The colour runs from white to black along the sorted order.
                         Gizmos.DrawSphere(m_MeshVertices[i] + transform.position + Vector3.back * 2, 0.02f);

@@ -35,7 +35,7 @@ namespace VelbeRa.EventSystem.Listeners
         private void OnEnable()
         {
             // With no event assigned, enabling and disabling does nothing.
-            if (gameEvent == default)
+            if (gameEvent == null)
                 return;
 			
             GameEvent.RegisterListener(this);
@@ -43,7 +43,7 @@ namespace VelbeRa.EventSystem.Listeners
 
         private void OnDisable()
         {
-            if (gameEvent == default)
+            if (gameEvent == null)
                 return;
 			
             GameEvent.UnregisterListener(this);
