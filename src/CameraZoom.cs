@@ -30,11 +30,11 @@ public class CameraZoom : MonoBehaviour
         m_TargetPos = new Vector3(0, posY, transform.position.z);
         transform.DOMove(m_TargetPos, 3).SetEase(Ease.OutCirc);
         //Size
-        float StartSize = m_VirtualCamera.m_Lens.OrthographicSize;
+        float startSize = m_VirtualCamera.m_Lens.OrthographicSize;
         // Orthographic size is half the view height, so half the distance plus a 15% margin fits
         // both points. A distance of 30 gives 17.25.
-        float FinalSize = (distance * 0.5f) * 1.15f;
-        DOVirtual.Float(StartSize, FinalSize, 3f, value =>
+        float finalSize = (distance * 0.5f) * 1.15f;
+        DOVirtual.Float(startSize, finalSize, 3f, value =>
         {
             m_VirtualCamera.m_Lens.OrthographicSize = value;
         }).SetEase(Ease.OutCirc);

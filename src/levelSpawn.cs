@@ -23,28 +23,28 @@ public class levelSpawn : MonoBehaviour
     private void CalcNoise()
     {
 
-        Vector3 bouxsize = m_BoxCollider.bounds.center;
+        Vector3 boxCenter = m_BoxCollider.bounds.center;
 
         float width = m_BoxCollider.size.x;
         float height = m_BoxCollider.size.y;
         float stepSizeX = width / m_Resolution.x;
         float stepSizeY = height  / m_Resolution.y;
 
-        Vector2 startPoint = new Vector2(bouxsize.x , bouxsize.y + height / 2);
+        Vector2 startPoint = new Vector2(boxCenter.x , boxCenter.y + height / 2);
 
         // Rows start at 1, so the top row is never filled.
         for (int y = 1; y < m_Resolution.y; y++)
         {
-            float normalizeHeight = Mathf.InverseLerp(0, m_Resolution.y, y);
+            float normalizedHeight = Mathf.InverseLerp(0, m_Resolution.y, y);
             // The row width grows with depth. With a resolution of 20 by 20, row 10 gives a width
             // of 10, so x runs from -5 to 4.
-            int width1 = (int)(normalizeHeight * m_Resolution.x);
+            int rowWidth = (int)(normalizedHeight * m_Resolution.x);
 
             // The threshold rises with depth by at most 0.3, which is reached at 60% of the
             // height.
-            float treshold = _treshup +     Mathf.Clamp(normalizeHeight / 2,0,0.3f);
+            float threshold = _treshup +     Mathf.Clamp(normalizedHeight / 2,0,0.3f);
 
-            for (int x = -(width1 / 2); x < width1 / 2; x++)
+            for (int x = -(rowWidth / 2); x < rowWidth / 2; x++)
             {
                 Vector2 currentPoint = new Vector2(startPoint.x + (stepSizeX * x) ,startPoint.y - (stepSizeY * y));
                 // Noise is sampled at world coordinates, so moving the collider or changing the
@@ -53,7 +53,7 @@ public class levelSpawn : MonoBehaviour
 
                 // The cutoff is drawn at random within 0.2 of the threshold, which softens the
                 // edges.
-                if(noise > Random.Range(treshold + 0.2f,treshold - 0.2f))
+                if(noise > Random.Range(threshold + 0.2f,threshold - 0.2f))
                 { 
                     float type = Random.Range(0f, 1f);
                     // The jitter keeps pickups from lining up on the grid.

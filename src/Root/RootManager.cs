@@ -271,23 +271,23 @@ namespace Root
                 return;
             }
 
-            int nextIdx = m_CurrentActiveNodes.IndexOf(m_CurrentSelectedNode);
-            int idx = 0;
+            int currentIdx = m_CurrentActiveNodes.IndexOf(m_CurrentSelectedNode);
+            int nextIdx = 0;
 
-            if (nextIdx == 0 && direction == SelectDirection.Left)
+            if (currentIdx == 0 && direction == SelectDirection.Left)
             {
-                idx = m_CurrentActiveNodes.Count - 1;
+                nextIdx = m_CurrentActiveNodes.Count - 1;
             }
-            else if (nextIdx == m_CurrentActiveNodes.Count - 1 && direction == SelectDirection.Right)
+            else if (currentIdx == m_CurrentActiveNodes.Count - 1 && direction == SelectDirection.Right)
             {
-                idx = 0;
+                nextIdx = 0;
             }
             else
             {
-                idx = direction == SelectDirection.Left ? nextIdx - 1 : nextIdx + 1;
+                nextIdx = direction == SelectDirection.Left ? currentIdx - 1 : currentIdx + 1;
             }
             
-            Node node = m_CurrentActiveNodes[idx];
+            Node node = m_CurrentActiveNodes[nextIdx];
             TeleportPlayerToNode(node);
         }
 

@@ -73,18 +73,18 @@ namespace Root
                 segmentVertices.Add(anchor.vertexB);
             }
             
-            List<Vector3> debugVertices = new List<Vector3>();
+            List<Vector3> localVertices = new List<Vector3>();
 
             foreach (var vertex in segmentVertices)
             {
                 // Vertices are made relative to the node position because the mesh is assigned to
                 // this object.
-                debugVertices.Add(vertex - transform.position);
+                localVertices.Add(vertex - transform.position);
             }
             
             List<VertexAndAngle> vertexAngleAlignment = new List<VertexAndAngle>();
             
-            foreach (var tVertex in debugVertices)
+            foreach (var tVertex in localVertices)
             {
                 VertexAndAngle tVertexAndAngle = new VertexAndAngle();
                 // Atan2 returns an angle in (-π, π] measured from +x. Sorting by it orders the

@@ -37,8 +37,7 @@ namespace Root
         /// </summary>
         public void CloseSegment()
         {
-            float currEndWidth = m_SegmentLineRenderer.startWidth;
-            DOVirtual.Float(m_SegmentLineRenderer.endWidth, currEndWidth, m_TweenBackTime, (value) =>
+            DOVirtual.Float(m_SegmentLineRenderer.endWidth, m_SegmentLineRenderer.startWidth, m_TweenBackTime, (value) =>
             {
                 m_SegmentLineRenderer.endWidth = value;
             }).SetEase(Ease.InOutBack);
