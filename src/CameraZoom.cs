@@ -49,7 +49,7 @@ public class CameraZoom : MonoBehaviour
             Gizmos.DrawSphere(m_PointLowest, 1);
             //Highest
             Gizmos.DrawSphere(m_PointHighest, 1);
-            //Middel
+            //Middle
             Gizmos.color = Color.green;
             Gizmos.DrawSphere(m_TargetPos, 1);
         }

@@ -19,9 +19,9 @@ public class MetaLevel : MonoBehaviour
     {
         for (int i = 0; i < _prefablist.Count; i++)
         {
-            foreach (GameObject blocks in _prefablist[i].m_List)
+            foreach (GameObject block in _prefablist[i].m_List)
             {
-                    blocks.SetActive(false);
+                    block.SetActive(false);
             }
         }
     }
@@ -49,8 +49,8 @@ public class MetaLevel : MonoBehaviour
         if(_level != _lastlevel && _level <= _prefablist.Count)
         {
             // Reaching level n reveals list n-1.
-            foreach (GameObject blocks in _prefablist[_level-1].m_List)
-                blocks.SetActive(true);
+            foreach (GameObject block in _prefablist[_level-1].m_List)
+                block.SetActive(true);
             _lastlevel = _level;
         }
     }
